@@ -1,0 +1,9 @@
+using UnityEngine;
+using System.Xml.Serialization;
+
+/// <summary>
+/// Empty component; attaching it adds no behaviour.
+/// </summary>
+public class MantisLODEditorOnline : MonoBehaviour {
+
+}
