@@ -156,7 +156,7 @@ public class UIMain : MonoBehaviour
         // category, so that case is skipped.
         if (!UIManager.Instance.GetActiveScreenType().Equals(UIScreenType.Arsenal))
         {
-            FindObjectOfType<UIStore>().GotoCategory(0);
+            FindObjectOfType<WeaponStoreManager>().GotoCategory(0);
             UIManager.Instance.GoToScreen(UIScreenType.Arsenal);
         }
     }

@@ -225,6 +225,15 @@ public class WeaponStoreManager : MonoBehaviour
 
         private void DoInApp(string sku)
         {
+            WeaponItem weapon = currentWeapon;
+            IntegrationManager.Instance.PurchaseProduct(sku, delegate
+            {
+                GameConfiguration.SetIntegerGameKeyValue(weapon.weaponAttributes.weaponName, 1);
+                InitWeapon(weapon.weaponCategory, weapon);
+                SelectWeapon();
+                InitCountPurchaseCategoryWeapons();
+                InitUnlockAllButton();
+            });
         }
         #endregion
 
@@ -276,6 +285,11 @@ public class WeaponStoreManager : MonoBehaviour
             }
             //Initializes the weapon store with the first category
             SwitchBetweenWeaponCategories(ref_WeaponCategories[0]);
+        }
+
+        public void GotoCategory(int index)
+        {
+            SwitchBetweenWeaponCategories(ref_WeaponCategories[index]);
         }
 
         private void OnCategory(CategoryItem cat)

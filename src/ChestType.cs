@@ -1,0 +1,6 @@
+public enum ChestType
+{
+    None,
+    Silver,
+    Golden
+}

@@ -1,0 +1,7 @@
+public enum UIPopupType
+{
+    OneButtonPopup,
+    TwoButtonPopup,
+    ThreeButtonPopup,
+    LoadingPopup
+}

@@ -1,0 +1,11 @@
+public enum UIScreenType
+{
+    Main,
+    Settings,
+    DailyBonus,
+    Arsenal,
+    Store,
+    Customization,
+    Loading,
+    UserProfile
+}
