@@ -32,6 +32,7 @@ public class SniperManGameManager : Singleton<SniperManGameManager>
 	[SerializeField]	private Button btn_UnlockSecurity;
 	[SerializeField]	private Button btn_Switch;
 	[SerializeField]	private Button btn_Objectve;
+	[SerializeField]	private Button btn_BackObjective;
 	[SerializeField]	private GameObject itemObjective;
 	[SerializeField]	private GameObject scrn_Objectives;
 	[SerializeField]	private GameObject scrn_GameOver;
@@ -103,6 +104,7 @@ public class SniperManGameManager : Singleton<SniperManGameManager>
 		btn_OKSaveGameScreen.onClick.AddListener(OnOKSaveGame);
 		btn_Switch.onClick.AddListener(OnSwitch);
 		btn_Objectve.onClick.AddListener(OnObjective);
+		btn_BackObjective.onClick.AddListener(OnBackObjective);
 		btn_Replay.onClick.AddListener(OnReplay);
 		btn_MainMenu.onClick.AddListener(OnMainMenu);
 		btn_Pause.onClick.AddListener(OnPause);
@@ -163,7 +165,7 @@ public class SniperManGameManager : Singleton<SniperManGameManager>
 		}
 		// Selects the weapon saved in configuration after every weapon's stats are set, so the
 		// chosen one starts with initialised stats.
-		fpsComponent.PlayerWeaponsComponent.SelectWeapon(GameConfiguration.GetIntegerGameKeyValue(GameConfiguration.gameSelectedWeapon));
+		StartCoroutine(fpsComponent.PlayerWeaponsComponent.SelectWeapon(GameConfiguration.GetIntegerGameKeyValue(GameConfiguration.gameSelectedWeapon)));
 	}
 
 	void InitPlayerHelmet(){
