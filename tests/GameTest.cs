@@ -1,0 +1,56 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from cleared PlayerPrefs, normal time and an unpaid store, and reads what the
+/// game printed.
+/// </summary>
+public abstract class GameTest
+{
+    protected readonly StringWriter output = new StringWriter();
+
+    protected GameTest()
+    {
+        PlayerPrefs.DeleteAll();
+        Time.timeScale = 1;
+        IntegrationManager.Instance.storePaid = false;
+        IntegrationManager.Instance.rewardedVideoReady = false;
+        System.Console.SetOut(output);
+    }
+
+    /// <summary>Loads a scene and runs its first frame.</summary>
+    protected static void Load(string scene)
+    {
+        Host.Start(scene);
+        Host.Wait(Host.FrameSeconds);
+    }
+
+    /// <summary>The main menu after its first launch, on the Main screen.</summary>
+    protected static void LoadMenu()
+    {
+        PlayerPrefs.SetInt("FirstTimeDailyBonus", 1);
+        Load("MainMenu");
+    }
+
+    protected static T Get<T>(string name) { return Host.Find(name).GetComponent<T>(); }
+    protected static string TextOf(string name) { return Get<Text>(name).text; }
+    protected static bool Shown(string name) { return Host.Find(name).activeInHierarchy; }
+    protected static int Key(string key) { return PlayerPrefs.GetInt(key); }
+    protected static int Cash { get { return Key(GameConfiguration.gameCashKey); } }
+    protected static int Gold { get { return Key(GameConfiguration.gameGoldKey); } }
+    protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+    protected static object Field(object target, string name)
+    {
+        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(target);
+        }
+        return null;
+    }
+}
