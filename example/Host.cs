@@ -19,6 +19,7 @@ public static class Host
         Engine.RegisterScene("Initial", MenuScenes.BuildInitial);
         Engine.RegisterScene("Sniperman", MissionScene.Build);
         Engine.Load(sceneName);
+        Engine.Frame(FrameSeconds);
     }
 
     public static void Wait(float seconds)
@@ -86,7 +87,7 @@ public static class Host
         Text text = go.GetComponent<Text>();
         Slider slider = go.GetComponent<Slider>();
         Image image = go.GetComponent<Image>();
-        if (text != null && text.enabled) screen.AppendLine(go.name + ": " + text.text);
+        if (text != null && text.enabled) screen.AppendLine((go.name == "Text" ? go.transform.parent.name : go.name) + ": " + text.text);
         if (slider != null) screen.AppendLine(go.name + " = " + slider.value + " / " + slider.maxValue);
         if (image != null && image.enabled && image.type == Image.Type.Filled) screen.AppendLine(go.name + " fill " + image.fillAmount);
         foreach (Transform child in go.transform) Show(child.gameObject, screen);

@@ -22,12 +22,7 @@ public abstract class GameTest
         System.Console.SetOut(output);
     }
 
-    /// <summary>Loads a scene and runs its first frame.</summary>
-    protected static void Load(string scene)
-    {
-        Host.Start(scene);
-        Host.Wait(Host.FrameSeconds);
-    }
+    protected static void Load(string scene) { Host.Start(scene); }
 
     /// <summary>The main menu after its first launch, on the Main screen.</summary>
     protected static void LoadMenu()

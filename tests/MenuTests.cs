@@ -41,6 +41,22 @@ public class MenuTests : GameTest
         Assert.False(Shown("pnl_Top"));
     }
 
+    [Fact]
+    public void GoBackRetracesTheHistoryAndStopsAtItsStart()
+    {
+        LoadMenu();
+        UIManager.Instance.GoToScreen(UIScreenType.Settings);
+        UIManager.Instance.GoToScreen(UIScreenType.Settings);
+        UIManager.Instance.GoToScreen(UIScreenType.DailyBonus);
+        UIManager.Instance.GoBack();
+        Assert.True(Shown("Settings"));
+        UIManager.Instance.GoBack();
+        Assert.True(Shown("Main"));
+        UIManager.Instance.GoBack();
+        Assert.True(Shown("Main"));
+        Assert.Equal(UIScreenType.Main, UIManager.Instance.GetActiveScreenType());
+    }
+
     /// <summary>Shows the popup of a menu button and checks its side, title and two buttons.</summary>
     void OpenConfirm(string button, Vector3 side, string title)
     {
