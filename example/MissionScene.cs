@@ -136,7 +136,7 @@ public static class MissionScene
             "helmets", new[] { Kit.Go("Helmet1", model.transform, false), Kit.Go("Helmet2", model.transform, false) }, "obj_Hairs", Kit.Go("obj_Hairs", model.transform),
             "btn_Replay", replay, "btn_MainMenu", mainMenu, "btn_Pause", pause, "btn_Resume", resume, "scrn_Loading", loading, "scrn_Pause", pauseScreen,
             "obj_useButton", useButton, "txt_GameOver", gameOverText, "waters", new[] { Kit.Go("WaterEffect", null, false) },
-            "obj_Interior", Kit.Go("obj_Interior"), "obj_Exterior", Kit.Go("obj_Exterior"), "obj_InnerLap", Kit.Go("obj_InnerLap"));
+            "obj_Interior", Kit.Go("obj_Interior", null, false), "obj_Exterior", Kit.Go("obj_Exterior"), "obj_InnerLap", Kit.Go("obj_InnerLap"));
         zoom.onClick.AddListener(game.ZoomToggle);
         gameOverReplay.onClick.AddListener(game.OnReplay);
         gameOverMainMenu.onClick.AddListener(game.OnMainMenu);
