@@ -134,7 +134,7 @@ namespace UnityEngine
                     bool run = live && b.enabled && go.activeInHierarchy;
                     if (run && !b.enableCalled) { b.enableCalled = true; Call(b, "OnEnable", null); }
                     else if (!run && b.enableCalled) { b.enableCalled = false; Call(b, "OnDisable", null); }
-                    if (!go.activeInHierarchy) StopCoroutines(b as MonoBehaviour, invokesOnly: false, keepInvokes: true);
+                    if (!go.activeInHierarchy) StopCoroutines(b as MonoBehaviour, keepInvokes: true);
                 }
             }
         }
@@ -198,10 +198,10 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, bool invokesOnly = false, bool keepInvokes = false)
+        internal static void StopCoroutines(MonoBehaviour owner, bool keepInvokes = false)
         {
             foreach (Coroutine c in coroutines)
-                if (c.owner == (object)owner && (!invokesOnly || c.isInvoke) && !(keepInvokes && c.isInvoke)) c.done = true;
+                if (c.owner == (object)owner && !(keepInvokes && c.isInvoke)) c.done = true;
         }
 
         static void Step(Coroutine c)

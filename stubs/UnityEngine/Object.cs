@@ -24,7 +24,6 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static Object Instantiate(Object original) { return Engine.Clone(original); }
         public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
@@ -51,7 +50,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public Transform transform { get; internal set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types) { Create(name, types); }
 
         internal GameObject(string name, bool register) { this.name = name; }
@@ -120,8 +118,6 @@ namespace UnityEngine
         public new string name { get { return owner.name; } set { owner.name = value; } }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { owner.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -139,7 +135,6 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() { Engine.StopCoroutines(this); }
         public void Invoke(string methodName, float time)
         {
@@ -150,7 +145,6 @@ namespace UnityEngine
             yield return new WaitForSeconds(time);
             Engine.Call(this, methodName, null);
         }
-        public void CancelInvoke() { Engine.StopCoroutines(this, invokesOnly: true); }
     }
 
     public class Coroutine : YieldInstruction
