@@ -26,6 +26,7 @@ public class MenuTests : GameTest
         Assert.True(Shown("Settings"));
         Host.Click("btn_SettingsBack");
         Assert.True(Shown("Main"));
+        Assert.False(Shown("Settings"));
         Host.Click("btn_DailyBonus");
         Host.Click("btn_DailyBonusBack");
         Host.Click("btn_Arsenal");
@@ -65,6 +66,7 @@ public class MenuTests : GameTest
         Assert.Equal(side, Get<UIElementAnimationController>("Popup").startPos);
         Host.Wait(0.5f);
         Assert.Equal(title, TextOf("Title"));
+        Assert.Equal(1, Get<CanvasGroup>("Fade").alpha);
         Assert.Equal(Vector2.zero, (Vector2)Get<RectTransform>("Popup").anchoredPosition);
         Assert.True(Shown("Button2"));
         Assert.False(Shown("Button3"));

@@ -25,6 +25,9 @@ public class StoreTests : GameTest
         Assert.Equal((0.35f, 0.35f, 1f), (Get<CanvasGroup>("btn_Pistol").alpha, Get<CanvasGroup>("btn_Assault").alpha, Get<CanvasGroup>("btn_Sniper").alpha));
         Host.Click("btn_ArsenalBack");
         Assert.True(Shown("Main"));
+        Host.Click("btn_Arsenal");
+        Assert.True(Shown("Pistol"));
+        Assert.False(Shown("Sniper"));
     }
 
     [Fact]
