@@ -38,14 +38,4 @@ public abstract class GameTest
     protected static int Cash { get { return Key(GameConfiguration.gameCashKey); } }
     protected static int Gold { get { return Key(GameConfiguration.gameGoldKey); } }
     protected static string Scene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
-
-    protected static object Field(object target, string name)
-    {
-        for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            System.Reflection.FieldInfo f = t.GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(target);
-        }
-        return null;
-    }
 }

@@ -52,7 +52,8 @@ namespace UnityEngine
 
         public GameObject(string name, params Type[] types) { Create(name, types); }
 
-        internal GameObject(string name, bool register) { this.name = name; }
+        /// <summary>An empty, unregistered object with no Transform yet: the start of a clone.</summary>
+        internal GameObject(string name, bool bare) { this.name = name; }
 
         void Create(string name, Type[] types)
         {
