@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -7,7 +9,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The engine's part for the game: loads the scenes (built in code) and drives frames, clicks,
-/// keys, pointer presses and triggers as a player's device would.
+/// keys, pointer presses and triggers as a player's device would, and the calls that the game's
+/// other parts and the FPS kit make.
 /// </summary>
 public static class Host
 {
@@ -63,6 +66,36 @@ public static class Host
     {
         Collider player = Engine.SceneObjects.Where(g => g.tag == "Player").Select(g => g.GetComponent<Collider>()).First(c => c != null);
         Find(name).SendMessage(enter ? "OnTriggerEnter" : "OnTriggerExit", player);
+        Engine.Frame(FrameSeconds);
+    }
+
+    /// <summary>The game's other parts call SniperManGameManager: each parameter takes the next word (bool, int, float), a string the rest of the words, anything else null.</summary>
+    public static void Call(string method, string[] words)
+    {
+        MethodInfo info = typeof(SniperManGameManager).GetMethod(method);
+        ParameterInfo[] parameters = info.GetParameters();
+        object[] args = new object[parameters.Length];
+        for (int i = 0; i < parameters.Length; i++)
+        {
+            Type type = parameters[i].ParameterType;
+            if (type == typeof(string)) args[i] = string.Join(" ", words.Skip(i));
+            else if (type.IsPrimitive) args[i] = Convert.ChangeType(words[i], type, CultureInfo.InvariantCulture);
+        }
+        info.Invoke(Singleton<SniperManGameManager>.Instance, args);
+        Engine.Frame(FrameSeconds);
+    }
+
+    /// <summary>An enemy's shot: the player loses hit points.</summary>
+    public static void Hit(float points)
+    {
+        Engine.SceneObjects.Select(g => g.GetComponent<FPSPlayer>()).First(p => p != null).hitPoints -= points;
+        Engine.Frame(FrameSeconds);
+    }
+
+    /// <summary>The kit destroys an AI that dies.</summary>
+    public static void Kill(string name)
+    {
+        UnityEngine.Object.Destroy(Find(name));
         Engine.Frame(FrameSeconds);
     }
 

@@ -1,11 +1,12 @@
 using System;
 using System.Globalization;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
 /// The start: loads MainMenu (or the scene named on the command line), then reads one command a
 /// line until the input ends: click NAME, press NAME, release NAME, key K, enter NAME, leave NAME,
-/// slide NAME VALUE, wait SECONDS, show.
+/// slide NAME VALUE, wait SECONDS, show, call METHOD [ARGS], hit N, kill NAME.
 /// </summary>
 public static class Program
 {
@@ -29,6 +30,9 @@ public static class Program
                 case "slide": Host.Slide(name, float.Parse(words[2], CultureInfo.InvariantCulture)); break;
                 case "wait": Host.Wait(float.Parse(name, CultureInfo.InvariantCulture)); break;
                 case "show": Console.Write(Host.Show()); break;
+                case "call": Host.Call(name, words.Skip(2).ToArray()); break;
+                case "hit": Host.Hit(float.Parse(name, CultureInfo.InvariantCulture)); break;
+                case "kill": Host.Kill(name); break;
                 default: Console.WriteLine("unknown command: " + words[0]); break;
             }
         }
