@@ -28,7 +28,7 @@ public class UICharacterCustomization : MonoBehaviour {
 
     void Awake()
     {
-		txt_UnlockAll = (btn_UnlockAll.transform.GetComponentInChildren<Text>() as Text);
+		txt_UnlockAll = (btn_UnlockAll.transform.GetComponentInChildren<Text>(true) as Text);
         btn_Back.onClick.AddListener(OnBack);
         btn_UnlockAll.onClick.AddListener(OnUnlockAll);
 	}

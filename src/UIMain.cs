@@ -29,7 +29,7 @@ public class UIMain : MonoBehaviour
     {
         // The price label is the first Text found under the buy button, so that button needs a
         // Text child before Awake runs.
-        txt_unlockAllPrice = btn_BuyUnlockAll.gameObject.transform.GetComponentInChildren<Text>();
+        txt_unlockAllPrice = btn_BuyUnlockAll.gameObject.transform.GetComponentInChildren<Text>(true);
         btn_NoAds.onClick.AddListener(OnNoAds);
         btn_PrivacyPolicy.onClick.AddListener(OnPrivacyPolicy);
         btn_MoreGames.onClick.AddListener(OnMoreGame);

@@ -59,7 +59,7 @@ public class WeaponStoreManager : MonoBehaviour
         /// </summary>
         private void Awake()
         {
-            this.txt_UnlockAll = this.btn_Unlock.GetComponentInChildren<Text>();
+            this.txt_UnlockAll = this.btn_Unlock.GetComponentInChildren<Text>(true);
             this.btn_Unlock.onClick.AddListener(OnUnLock);
             this.btn_Back.onClick.AddListener(OnBack);
         }
@@ -339,7 +339,7 @@ public class WeaponStoreManager : MonoBehaviour
             int count = 0;
             foreach (ScrollRect weaponShow in ref_WeaponShowcases)
             {
-                string weaponCategory = weaponShow.content.transform.GetComponentInChildren<WeaponItem>().weaponCategory;
+                string weaponCategory = weaponShow.content.transform.GetComponentInChildren<WeaponItem>(true).weaponCategory;
                 if (weaponCategory.Equals(category))
                 {
                     indexOfCategory = count;
