@@ -687,13 +687,13 @@ spawners[index].InitEnemies();
 	void OnSwitch(){
 		if (currentSwitcher) {
 			btn_Switch.gameObject.SetActive(false);
-			StartCoroutine(WaitBeforeEnableAgainFPS());
+			StartCoroutine(WaitBeforeEnableAgainFPS(currentSwitcher));
 		}
 	}
 
-	IEnumerator WaitBeforeEnableAgainFPS(){
-		// The objective flag and index are copied first because leaving the trigger sets
-		// currentSwitcher to null while this coroutine is running.
+	IEnumerator WaitBeforeEnableAgainFPS(Switcher currentSwitcher){
+		// The switcher is passed in because leaving the trigger sets the field currentSwitcher to
+		// null while this coroutine is running.
 		bool isObjective = currentSwitcher.isObjective;
 		int index = currentSwitcher.objectiveIndex;
 			// The camera and model are moved while the screen fades out, so the moment they jump

@@ -104,7 +104,7 @@ public class UIManager : Singleton<UIManager>
             }
         }
         // Find All UI Scrren and also Active UI Screen
-        activeScreen = screenRefs.Where((n) => n.Value.isVisible).Select((n2) => n2.Value).FirstOrDefault();
+        activeScreen = screenRefs.Where((n) => n.Value != null && n.Value.isVisible).Select((n2) => n2.Value).FirstOrDefault();
         fade = FindObjectOfType<FadeInOut>();
     }
 
@@ -172,9 +172,9 @@ public class UIManager : Singleton<UIManager>
         }
         else
         {
+            pnlStatus = false;
             if (pnl_Top.activeInHierarchy)
             {
-                pnlStatus = false;
                 pnl_Top.SetActive(pnlStatus); 
             }
         }

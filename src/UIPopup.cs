@@ -236,7 +236,8 @@ public class UIPopup : MonoBehaviour
         }
         GetComponent<UIElementAnimationController>().enabled = true;
         // This overload shows at full size right away and lets the animation controller slide it
-        // in, without the scale animation.
+        // in, without the scale animation; a dismissal still scaling down is stopped.
+        isScaling = false;
         transform.localScale = new Vector3(1, 1, 1);
         canvasGroup.alpha = 1;
         audioSource.Play();

@@ -43,6 +43,25 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void AMenuWithoutTheMainScreenStillGoesToTheOthers()
+    {
+        PlayerPrefs.SetInt("FirstTimeDailyBonus", 1);
+        Engine.RegisterScene("MainMenuWithoutMain", () =>
+        {
+            MenuScenes.BuildMainMenu();
+            Transform main = Host.Find("Main").transform;
+            main.SetParent(null);
+            Engine.Prefab(main.gameObject);
+        });
+        Engine.Load("MainMenuWithoutMain");
+        Host.Wait(0.1f);
+        UIManager.Instance.GoToScreen(UIScreenType.Settings);
+        Assert.True(Shown("Settings"));
+        Assert.Equal(UIScreenType.Settings, UIManager.Instance.GetActiveScreenType());
+        Assert.NotNull(UIManager.Instance.fade);
+    }
+
+    [Fact]
     public void GoBackRetracesTheHistoryAndStopsAtItsStart()
     {
         LoadMenu();
@@ -98,6 +117,19 @@ public class MenuTests : GameTest
         Host.Wait(1);
         Assert.Equal(0, Get<CanvasGroup>("Popup").alpha);
         Assert.Equal(0, Get<CanvasGroup>("Fade").alpha);
+    }
+
+    [Fact]
+    public void APopupOpenedWhileTheLastOneShrinksStaysOpen()
+    {
+        LoadMenu();
+        OpenConfirm("btn_Exit", new Vector3(-1280, 0, 0), "Confirmation");
+        Host.Click("Button2");
+        Host.Click("btn_PrivacyPolicy");
+        Host.Wait(1);
+        Assert.Equal(1, Get<Transform>("Popup").localScale.x);
+        Host.Click("Button1");
+        Assert.Contains("OpenURL: https://example.com/privacy-policy", output.ToString());
     }
 
     [Fact]

@@ -188,6 +188,21 @@ public class MissionTests : GameTest
     }
 
     [Fact]
+    public void LeavingTheSwitcherDuringItsFadeStillFinishesTheSwitch()
+    {
+        Replay();
+        Host.Trigger("Switcher", true);
+        Host.Click("btn_Switch");
+        Host.Trigger("Switcher", false);
+        Host.Wait(1.1f);
+        Assert.Equal(2, Get<Animator>("thirdPersonModel").GetFloat("State"));
+        Host.Wait(3);
+        Assert.False(Shown("thirdPersonModel") || Shown("thirdPersonCam"));
+        Assert.Equal(new Vector3(20, 0, 30), Player.transform.position);
+        Assert.Equal("CIC", Statuses());
+    }
+
+    [Fact]
     public void HoldingUnlockFillsTheBarAndUnlocksTheMachine()
     {
         Replay();

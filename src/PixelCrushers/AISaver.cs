@@ -82,6 +82,7 @@ namespace PixelCrushers
             if (newData.dead)
             {
                 transform.position = newData.position;
+                transform.rotation = newData.rotation;
                 var dmg = GetComponent<CharacterDamage>();
                 if (dmg != null && dmg.deadReplacement != null)
                 {
