@@ -598,28 +598,28 @@ spawners[index].InitEnemies();
 		sldr_ObjectiveBar.value = value;
 	}
 
-	bool avein;
-	public void AveinDelay(){
-		avein = false;
+	bool isObjectiveWarningShown;
+	public void ResetObjectiveWarning(){
+		isObjectiveWarningShown = false;
 	}
 
 	public	 void UpdateUnlockSecurityBar(UnlockSecurityButton btn){
 
 		// When the machine needs an earlier objective that is not done, a warning is shown once
-		// and avein blocks further presses until AveinDelay clears it.
-		if (currentMachine.isObjectivesToComplete && !avein) {
+		// and isObjectiveWarningShown blocks further presses until ResetObjectiveWarning clears it.
+		if (currentMachine.isObjectivesToComplete && !isObjectiveWarningShown) {
 			
 			if (objectives [currentMachine.completedObjectIndex-1].status.Equals (true)) {
-				avein = false;
+				isObjectiveWarningShown = false;
 			} else {
 				StartCoroutine (dynamicMessage.TypeText (PopupInEffects.Top, null, "Agent! You need to complete objective " + currentMachine.completedObjectIndex + " first to proceed next.", 0.03f, 2));
-				avein = true;
+				isObjectiveWarningShown = true;
 				Debug.Log("Abc");
 				return;
 			}
 		}
 		Debug.Log("beforeAvein");
-		if (avein) {
+		if (isObjectiveWarningShown) {
 			return;
 		} 
 		Debug.Log("afterAvein");

@@ -21,7 +21,7 @@ public class UnlockSecurityButton : MonoBehaviour, IPointerDownHandler, IPointer
 	public	 void OnPointerUp(PointerEventData eventData){
 		Singleton<SniperManGameManager>.Instance.PlayUnlockingSound(false);
 		SetIsPressed(false);
-		Singleton<SniperManGameManager>.Instance.AveinDelay();
+		Singleton<SniperManGameManager>.Instance.ResetObjectiveWarning();
 	}
 
 	public	 void SetIsPressed(bool val){
