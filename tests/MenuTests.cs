@@ -2,7 +2,7 @@ using PixelCrushers;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The main menu: screens, popups, free cash, chests, Play and Unlock All (M1-M7).</summary>
+/// <summary>The main menu: screens, popups, free cash, chests, Play and Unlock All.</summary>
 public class MenuTests : GameTest
 {
     static string Label(string button) { return Host.Find(button).transform.GetChild(0).GetComponent<UnityEngine.UI.Text>().text; }

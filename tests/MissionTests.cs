@@ -7,7 +7,7 @@ using UnityStandardAssets.ImageEffects;
 using Xunit;
 using static GameConfiguration;
 
-// The mission (G1-G12), A1, N1, L1, I1 and the rules they rest on.
+// The mission, the AI saver, the minimap parts, the loaders and the rules they rest on.
 public class MissionTests : GameTest
 {
     static SniperManGameManager Game { get { return Singleton<SniperManGameManager>.Instance; } }

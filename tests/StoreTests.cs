@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The Arsenal (W1-W4) and the helmet shop (C1).</summary>
+/// <summary>The Arsenal and the helmet shop.</summary>
 public class StoreTests : GameTest
 {
     static string State(string tile) { return Host.Find(tile).transform.Find("txt_State").GetComponent<UnityEngine.UI.Text>().text; }
