@@ -66,8 +66,7 @@ namespace UnityEngine
             Time.deltaTime = seconds * Time.timeScale;
             now += Time.deltaTime;
             frameCount++;
-            Behaviour[] running = Running();
-            foreach (Behaviour b in running)
+            foreach (Behaviour b in Running())
             {
                 if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; Call(b, "Start", null); }
             }
@@ -131,7 +130,7 @@ namespace UnityEngine
                     if (b.destroyed) continue;
                     bool live = go.activeInHierarchy && !Root(go).isPrefab;
                     if (live && !b.awoken) { b.awoken = true; Call(b, "Awake", null); }
-                    bool run = live && b.enabled && go.activeInHierarchy;
+                    bool run = live && b.enabled;
                     if (run && !b.enableCalled) { b.enableCalled = true; Call(b, "OnEnable", null); }
                     else if (!run && b.enableCalled) { b.enableCalled = false; Call(b, "OnDisable", null); }
                     if (!go.activeInHierarchy) StopCoroutines(b as MonoBehaviour, keepInvokes: true);
